@@ -47,6 +47,21 @@ namespace PriviNo
         }
 
         /// <summary>
+        /// Creates the subscription and the cookie history, and shows the addresses saved by the
+        /// last successful connect.
+        /// </summary>
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            d_cookie_list = new List<Int64>();
+            oSubscription = new Subscription();
+            oSubscription.OnEvent += new IEventSink_OnEventEventHandler(oSubscription_OnEvent);
+
+            this.ipTextBox.Text = Settings.Default.d_cathexis_ip;
+            this.portTextBox.Text = Settings.Default.d_cathexis_port;
+            this.zalmelinTextBox.Text = Settings.Default.d_zalmelin_ip;
+        }
+
+        /// <summary>
         /// Points the subscription at the access-control server and subscribes to every group it
         /// offers, so no category of event is filtered out here.
         /// </summary>

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace PriviNo.Tests
+{
+    public class LoggerTests
+    {
+        public static readonly string LogPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
+            + "/CathexisPriviNoLog.txt";
+
+        [Fact]
+        public void LogAppendsDateLevelAndMessage()
+        {
+            Logger.Log(LogLevel.Warning, "door held open");
+            Logger.Log("door closed");
+
+            string[] lines = File.ReadAllLines(LogPath);
+            Assert.Matches(@"^\d.* - Warning : door held open$", lines[lines.Length - 2]);
+            Assert.Matches(@"^\d.* - Info : door closed$", lines.Last());
+        }
+
+        [Fact]
+        public void LogOver2MiBIsCutToItsLast1677721Bytes()
+        {
+            File.WriteAllText(LogPath, new string('x', 2 * 1024 * 1024));
+            Logger.Log("cut");
+
+            Assert.Equal(1677721, new FileInfo(LogPath).Length);
+            Assert.EndsWith(" - Info : cut" + Environment.NewLine, File.ReadAllText(LogPath));
+        }
+    }
+}
