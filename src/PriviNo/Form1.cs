@@ -154,11 +154,14 @@ namespace PriviNo
                 // Encoding.ASCII replaces any non-ASCII character in the text with '?'.
                 Byte[] sendBytes = Encoding.ASCII.GetBytes(data);
                 udpclient.Send(sendBytes, sendBytes.Length);
-                udpclient.Close();
             }
             catch (Exception ex)
             {
                 Logger.Log(LogLevel.Warning, ex.ToString());
+            }
+            finally
+            {
+                udpclient.Close();
             }
         }
 
@@ -307,11 +310,14 @@ namespace PriviNo
                 udpclient.Connect(d_cathexis_nvr, Convert.ToInt32(d_cathexis_port));
                 Byte[] sendBytes = Encoding.ASCII.GetBytes(heartbeat_msg);
                 udpclient.Send(sendBytes, sendBytes.Length);
-                udpclient.Close();
             }
             catch (Exception ex)
             {
                 Logger.Log(LogLevel.Warning, ex.ToString());
+            }
+            finally
+            {
+                udpclient.Close();
             }
         }
 

@@ -90,7 +90,11 @@ namespace PriviNo
             }
             catch (Exception)
             {
-                Log("Unable to check the file size");
+                // Written without Log, which would check the size again and fail the same way.
+                using (StreamWriter w = File.AppendText(filename))
+                {
+                    w.WriteLine(System.DateTime.Now.ToString() + " - " + LogLevel.Info + " : Unable to check the file size");
+                }
             }
         }
         private static Logger d_logger;

@@ -25,6 +25,16 @@ namespace PriviNo.Tests
         public void LogOver2MiBIsCutToItsLast1677721Bytes()
         {
             File.WriteAllText(LogPath, new string('x', 2 * 1024 * 1024));
+            // A folder in the way of the .bak copy makes the cut fail: it is noted once and the
+            // log is left whole.
+            Directory.CreateDirectory(LogPath + ".bak");
+            Logger.Log("held");
+            Directory.Delete(LogPath + ".bak");
+            string[] lines = File.ReadAllLines(LogPath);
+            Assert.Equal(2, lines.Length);
+            Assert.EndsWith(" - Info : held", lines[0]);
+            Assert.Matches(@"^\d.* - Info : Unable to check the file size$", lines[1]);
+
             Logger.Log("cut");
 
             Assert.Equal(1677721, new FileInfo(LogPath).Length);
