@@ -25,7 +25,9 @@ namespace PriviNo.Tests
     {
         private readonly Form1 d_form = new Form1();
         private readonly TcpListener d_zalmelin = new TcpListener(IPAddress.Loopback, 4100);
-        private readonly UdpClient d_nvr = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        // A port below the ephemeral range. Mono sets SO_REUSEADDR on every socket, so the port
+        // picked for a sender could else be the NVR's, and the sender would take its own datagram.
+        private readonly UdpClient d_nvr = new UdpClient(new IPEndPoint(IPAddress.Loopback, 4200));
         private readonly string d_nvr_port;
 
         public Form1Tests()
