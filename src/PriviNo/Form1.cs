@@ -104,9 +104,9 @@ namespace PriviNo
             // A cookie of 0 skips the duplicate check, so such events are always forwarded.
             if (pNotification.Cookie != 0)
             {
-                foreach (long cook in d_cookie_list)
+                foreach (long cookie in d_cookie_list)
                 {
-                    if (cook == pNotification.Cookie) return;
+                    if (cookie == pNotification.Cookie) return;
                 }
                 // Caps the history at 1000 entries by dropping the oldest. A repeat whose cookie
                 // is older than the last 1000 is forwarded again.
@@ -173,9 +173,9 @@ namespace PriviNo
         {
             string ip = this.ipTextBox.Text;
             string port = this.portTextBox.Text;
-            string glip = this.zalmelinTextBox.Text;
-            int int_port = -1; bool ip_success = false; bool port_success = false; bool gal_success = false;
-            IPAddress ip_addr; IPAddress gal_ip_addr;
+            string zalmelin_ip = this.zalmelinTextBox.Text;
+            int int_port = -1; bool ip_success = false; bool port_success = false; bool zalmelin_success = false;
+            IPAddress ip_addr; IPAddress zalmelin_ip_addr;
 
             // Only IPv4 is accepted. IPv6 and other address families get the same error message.
             if (IPAddress.TryParse(ip, out ip_addr))
@@ -213,17 +213,17 @@ namespace PriviNo
                 MessageBox.Show("Invalid port entered by the user", "Port error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if(IPAddress.TryParse(glip, out gal_ip_addr))
+            if(IPAddress.TryParse(zalmelin_ip, out zalmelin_ip_addr))
             {
-                switch (gal_ip_addr.AddressFamily)
+                switch (zalmelin_ip_addr.AddressFamily)
                 {
                     case System.Net.Sockets.AddressFamily.InterNetworkV6:
                         MessageBox.Show("Invalid IPv4 address entered", "IP address error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
 
                     case System.Net.Sockets.AddressFamily.InterNetwork:
-                        gal_success = true;
-                        d_zalmelin_ip = gal_ip_addr.ToString();
+                        zalmelin_success = true;
+                        d_zalmelin_ip = zalmelin_ip_addr.ToString();
                         break;
                     default:
                         MessageBox.Show("Invalid IPv4 address entered", "IP address error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -240,7 +240,7 @@ namespace PriviNo
             {
                 if (ip_success)
                 {
-                    if (gal_success)
+                    if (zalmelin_success)
                     {
                         Settings.Default.d_cathexis_ip = d_cathexis_nvr;
                         Settings.Default.d_cathexis_port = d_cathexis_port;
