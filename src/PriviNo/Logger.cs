@@ -70,13 +70,13 @@ namespace PriviNo
                     StreamReader sr = File.OpenText(newfilename);
                     StreamWriter sw = File.CreateText(filename);
 
-                    long postion = (1024 * 1024 * 2) * 8 / 10;
-                    if (postion >= sr.BaseStream.Length)
+                    long position = (1024 * 1024 * 2) * 8 / 10;
+                    if (position >= sr.BaseStream.Length)
                     {
                         // Keeps the backward seek inside the file.
-                        postion = (sr.BaseStream.Length - 1);
+                        position = (sr.BaseStream.Length - 1);
                     }
-                    sr.BaseStream.Seek(-postion, SeekOrigin.End);
+                    sr.BaseStream.Seek(-position, SeekOrigin.End);
                     sw.Write(sr.ReadToEnd());
 
                     sw.Flush();
