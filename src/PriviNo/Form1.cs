@@ -68,8 +68,7 @@ namespace PriviNo
         private void zalmelinSetup()
         {
             Logger.Log("Wrapper startup....");
-            string server = d_zalmelin_ip;
-            oSubscription.Server = server;
+            oSubscription.Server = d_zalmelin_ip;
             oSubscription.LoadConfiguration("newtest.ini", "Subscription");
 
             EventGroups avail_group = oSubscription.GetAvailableGroups();
@@ -245,9 +244,9 @@ namespace PriviNo
                         Settings.Default.d_cathexis_ip = d_cathexis_nvr;
                         Settings.Default.d_cathexis_port = d_cathexis_port;
                         Settings.Default.d_zalmelin_ip = d_zalmelin_ip;
-                        Logger.Log(LogLevel.Info, PriviNo.Properties.Settings.Default.d_cathexis_ip);
-                        Logger.Log(LogLevel.Info, PriviNo.Properties.Settings.Default.d_cathexis_port);
-                        Logger.Log(LogLevel.Info, PriviNo.Properties.Settings.Default.d_zalmelin_ip);
+                        Logger.Log(LogLevel.Info, Settings.Default.d_cathexis_ip);
+                        Logger.Log(LogLevel.Info, Settings.Default.d_cathexis_port);
+                        Logger.Log(LogLevel.Info, Settings.Default.d_zalmelin_ip);
                         Settings.Default.Save();
 
                         // The timer and its Elapsed handler are created once and reused on later
@@ -302,8 +301,7 @@ namespace PriviNo
         /// </summary>
         private void d_heartbeat_timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            string heartbeat_msg;
-            heartbeat_msg = "Heartbeat";
+            string heartbeat_msg = "Heartbeat";
             UdpClient udpclient = new UdpClient();
             try
             {
